@@ -18,11 +18,13 @@ namespace TaltaRen.Tests
         private const string VolatileEnvironmentKey = "Volatile Environment";
         private const string SshConnection = "SSH_CONNECTION";
 
-        private readonly List<Action> cleanups = new List<Action>();
+        // Undone last first, so that an environment variable set twice gets its first value back.
+        private readonly Stack<Action> cleanups = new Stack<Action>();
 
         public void Dispose()
         {
-            cleanups.ForEach(cleanup => cleanup());
+            foreach (Action cleanup in cleanups)
+                cleanup();
         }
 
         [Fact]
@@ -102,9 +104,9 @@ namespace TaltaRen.Tests
                 key.SetValue(name, value, kind);
 
             if (created != null)
-                cleanups.Add(() => hive.DeleteSubKeyTree(created, false));
+                cleanups.Push(() => hive.DeleteSubKeyTree(created, false));
             else
-                cleanups.Add(() => { using (RegistryKey key = hive.OpenSubKey(keyPath, true)) key?.DeleteValue(name, false); });
+                cleanups.Push(() => { using (RegistryKey key = hive.OpenSubKey(keyPath, true)) key?.DeleteValue(name, false); });
         }
 
         private static bool KeyExists(RegistryKey hive, string keyPath)
@@ -117,7 +119,7 @@ namespace TaltaRen.Tests
         {
             string before = Environment.GetEnvironmentVariable(name);
             Environment.SetEnvironmentVariable(name, value);
-            cleanups.Insert(0, () => Environment.SetEnvironmentVariable(name, before));
+            cleanups.Push(() => Environment.SetEnvironmentVariable(name, before));
         }
     }
 }
