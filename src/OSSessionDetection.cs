@@ -75,7 +75,7 @@ namespace TaltaRen
                 object value = null;
                 // Reads the session ID stored under GlassSessionId in HKLM. A read failure is
                 // turned into an exception so that the catch below answers false.
-                ret = RegistryUtilities.GetRegistryValue(RegistryHive.LocalMachine, TERMINAL_SERVER_KEY, GLASS_SESSION_ID, 0, out value);
+                ret = RegistryUtilities.GetRegistryValue(RegistryHive.LocalMachine, TERMINAL_SERVER_KEY, GLASS_SESSION_ID, RegistryView.Default, out value);
                 if (ret != CommonReturnCode.SUCCESS)
                     throw new CommonException("GetRegistryValue failed", ret);
 
