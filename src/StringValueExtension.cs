@@ -29,9 +29,9 @@ namespace TaltaRen
             // looks like two hex digits never reaches the attribute lookup.
             if ((str.Length <= 4) && (System.Text.RegularExpressions.Regex.Match(str, @"^(0x[A-Fa-f0-9]{2}|[A-Fa-f0-9]{2})$").Success))
             {
-                var tmpStr = str.ToUpper().Replace("0X", "");
+                var hexDigits = str.ToUpper().Replace("0X", "");
                 // Enum.Parse accepts the numeric text even when no member has that value.
-                return (T)System.Enum.Parse(typeof(T), Int32.Parse(tmpStr, System.Globalization.NumberStyles.HexNumber).ToString(), true);
+                return (T)System.Enum.Parse(typeof(T), Int32.Parse(hexDigits, System.Globalization.NumberStyles.HexNumber).ToString(), true);
             }
             else
             {
